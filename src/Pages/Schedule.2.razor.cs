@@ -1,0 +1,6 @@
+namespace SyneRel.Client.Pages
+{
+    public partial class Schedule
+    {
+    }
+}
