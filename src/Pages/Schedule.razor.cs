@@ -1,11 +1,7 @@
 using SyneRel.Model.Dtos;
-using SyneRel.Model.Enums;
-using SyneRel.Model.Response;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.JSInterop;
-using Syncfusion.Blazor.DropDowns;
-using Syncfusion.Blazor.Inputs;
 using System.Net.Http.Json;
 using System.Security.Claims;
 

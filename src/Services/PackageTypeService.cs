@@ -37,13 +37,9 @@ namespace SyneRel.Client.Services
             }
         }
 
-        /// <summary>
-        /// Uses the same route shape as FindPackageTypeById, so the server decides whether the
-        /// number is read as a package id or a type id.
-        /// </summary>
         public async Task<List<PackageTypeDto>> GetPackageTypesByServicePackageId(int ServicePackageId)
         {
-            return await _httpClient.GetFromJsonAsync<List<PackageTypeDto>>($"api/PackageType/{ServicePackageId}");
+            return await _httpClient.GetFromJsonAsync<List<PackageTypeDto>>($"api/PackageType/list/{ServicePackageId}");
         }
 
         public async Task<PackageTypeDto> FindPackageTypeById(int Id)

@@ -1,0 +1,6 @@
+namespace SyneRel.Model.Dtos
+{
+    public class AvailableTimeDto
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace SyneRel.Model.Dtos
+{
+    public class CustomerAccountDto : PersonalInformationDto
+    {
+        public Guid Id { get; set; }
+    }
+}

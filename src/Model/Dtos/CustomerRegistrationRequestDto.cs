@@ -1,0 +1,7 @@
+namespace SyneRel.Model.Dtos
+{
+    public class CustomerRegistrationRequestDto : PersonalInformationDto
+    {
+        public string? Password { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace SyneRel.Model.Dtos
+{
+    public class EditPackageTypeRequestDto : AddPackageTypeRequestDto
+    {
+        public int Id { get; set; }
+    }
+}

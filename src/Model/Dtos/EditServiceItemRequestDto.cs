@@ -1,0 +1,7 @@
+namespace SyneRel.Model.Dtos
+{
+    public class EditServiceItemRequestDto : AddServiceItemRequestDto
+    {
+        public int Id { get; set; }
+    }
+}

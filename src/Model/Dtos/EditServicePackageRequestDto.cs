@@ -1,0 +1,7 @@
+namespace SyneRel.Model.Dtos
+{
+    public class EditServicePackageRequestDto : AddServicePackageRequestDto
+    {
+        public int Id { get; set; }
+    }
+}

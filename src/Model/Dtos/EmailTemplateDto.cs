@@ -1,0 +1,7 @@
+namespace SyneRel.Model.Dtos
+{
+    public class EmailTemplateDto
+    {
+        public string? Body { get; set; }
+    }
+}

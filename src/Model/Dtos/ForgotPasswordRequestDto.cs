@@ -1,0 +1,7 @@
+namespace SyneRel.Model.Dtos
+{
+    public class ForgotPasswordRequestDto
+    {
+        public string? Email { get; set; }
+    }
+}

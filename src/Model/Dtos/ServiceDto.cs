@@ -1,0 +1,12 @@
+namespace SyneRel.Model.Dtos
+{
+    public class ServiceDto
+    {
+        public int Id { get; set; }
+        public int ServicePackageId { get; set; }
+        public int? PackageTypeId { get; set; }
+        public string? Name { get; set; }
+        public string? Details { get; set; }
+        public List<ServiceItemDto> ServiceItems { get; set; } = new();
+    }
+}

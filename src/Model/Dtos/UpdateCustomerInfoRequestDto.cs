@@ -1,0 +1,7 @@
+namespace SyneRel.Model.Dtos
+{
+    public class UpdateCustomerInfoRequestDto : PersonalInformationDto
+    {
+        public Guid Id { get; set; }
+    }
+}

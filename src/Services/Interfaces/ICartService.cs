@@ -1,0 +1,8 @@
+namespace SyneRel.Client.Services.Interfaces
+{
+    public interface ICartService
+    {
+        event Action OnCartChange;
+        void RaiseEventOnOnCartChange();
+    }
+}

@@ -1,0 +1,44 @@
+using System.Net;
+using System.Net.Http.Json;
+using System.Text.Json;
+using Bunit;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using SyneRel.Client;
+
+namespace SyneRel.Client.Tests
+{
+    /// <summary>
+    /// The client's services as Program.cs joins them, over an HttpClient whose handler answers
+    /// the routes a test sets, and local storage answered through bunit's JS interop.
+    /// </summary>
+    public abstract class ClientTestContext : BunitContext
+    {
+        protected readonly Dictionary<string, Func<HttpRequestMessage, HttpResponseMessage>> Routes = new();
+        protected readonly List<(string Route, string? Body)> Requests = new();
+
+        protected ClientTestContext()
+        {
+            JSInterop.Mode = JSRuntimeMode.Loose;
+            Services.AddClientServices();
+            Services.AddSingleton<IConfiguration>(new ConfigurationBuilder().Build());
+            Services.AddScoped(_ => new HttpClient(new Handler(this)) { BaseAddress = new Uri("http://localhost/") });
+        }
+
+        protected void Answer(string route, object? value, HttpStatusCode status = HttpStatusCode.OK) =>
+            Routes[route] = _ => new HttpResponseMessage(status) { Content = JsonContent.Create(value) };
+
+        protected void Store(string key, object value) =>
+            JSInterop.Setup<string>("localStorage.getItem", key).SetResult(JsonSerializer.Serialize(value));
+
+        private class Handler(ClientTestContext test) : HttpMessageHandler
+        {
+            protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+            {
+                var route = $"{request.Method} {request.RequestUri!.AbsolutePath}";
+                test.Requests.Add((route, request.Content is null ? null : await request.Content.ReadAsStringAsync(cancellationToken)));
+                return test.Routes.TryGetValue(route, out var answer) ? answer(request) : new HttpResponseMessage(HttpStatusCode.NotFound);
+            }
+        }
+    }
+}

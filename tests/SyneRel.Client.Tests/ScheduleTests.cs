@@ -1,0 +1,115 @@
+using System.Net;
+using Bunit;
+using Radzen;
+using Radzen.Blazor;
+using SyneRel.Client.Pages;
+using SyneRel.Model.Dtos;
+using Xunit;
+
+namespace SyneRel.Client.Tests
+{
+    public class ScheduleTests : ClientTestContext
+    {
+        private static readonly DateTime Day = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 10).AddMonths(1);
+
+        public ScheduleTests()
+        {
+            Store("cart", new List<CartItemsDto>
+            {
+                new() { ServicePackage = "Detailing", ServiceName = "Wash", ServiceItemName = "Sedan", Price = 100, Hours = 1, PlusGST = true },
+                new() { ServicePackage = "Detailing", ServiceName = "Polish", ServiceItemName = "Sedan", Price = 110, Hours = 1 },
+            });
+            Answer("GET /api/DepositSetting", new DepositSettingDto());
+            Answer("GET /api/Policy", new List<PolicyDto> { new() { Id = 1, Title = "Cancellation", Detail = "<p>24 hours</p>" } });
+            Answer("GET /api/AppointmentSchedule", new List<AppointmentScheduleDto>
+            {
+                new() { StartTime = Day.AddHours(10), EndTime = Day.AddHours(12) },
+                new() { StartTime = Day.AddDays(1).AddHours(8), EndTime = Day.AddDays(1).AddHours(18) },
+            });
+        }
+
+        private IRenderedComponent<Schedule> RenderAndPickDay()
+        {
+            var cut = Render<Schedule>();
+            var picker = cut.WaitForComponent<RadzenDatePicker<DateTime?>>();
+            cut.InvokeAsync(() => picker.Instance.ValueChanged.InvokeAsync(Day));
+            cut.InvokeAsync(() => picker.Instance.Change.InvokeAsync(Day));
+            return cut;
+        }
+
+        [Fact]
+        public void Summary_adds_GST_to_plus_GST_prices_and_shows_the_GST_inside_the_others()
+        {
+            var cut = Render<Schedule>();
+
+            cut.WaitForAssertion(() => Assert.Contains("Exclude GST 10%: 10.00", cut.Markup));
+            Assert.Contains("Including GST 10%: 10.00", cut.Markup);
+            Assert.Contains("$220.00", cut.Markup);
+            Assert.Contains("2 Hr(s).", cut.Markup);
+        }
+
+        [Fact]
+        public void Available_times_leave_out_starts_whose_span_meets_an_appointment_or_closing()
+        {
+            var cut = RenderAndPickDay();
+
+            var times = cut.FindAll("button.btn-gold").Select(x => x.TextContent.Trim()).Where(x => x.Contains(':')).ToList();
+            Assert.Equal(new[] { "8:00 AM", "12:00 PM", "1:00 PM", "2:00 PM", "3:00 PM", "4:00 PM" }, times);
+        }
+
+        [Fact]
+        public void A_day_with_no_room_is_disabled()
+        {
+            var cut = RenderAndPickDay();
+
+            Assert.Equal("true", cut.Find($"td[id$='-day-{Day.AddDays(1):yyyy-MM-dd}']").GetAttribute("aria-disabled"));
+            Assert.Null(cut.Find($"td[id$='-day-{Day.AddDays(2):yyyy-MM-dd}']").GetAttribute("aria-disabled"));
+        }
+
+        private IRenderedComponent<Schedule> FillUpToPersonalInformation()
+        {
+            var cut = RenderAndPickDay();
+            cut.FindAll("button.btn-gold").First(x => x.TextContent.Contains("8:00 AM")).Click();
+            cut.FindAll("button").First(x => x.TextContent.Trim() == "Next").Click();
+            return cut;
+        }
+
+        [Fact]
+        public void An_empty_vehicle_row_shows_its_messages_and_blocks_the_next_step()
+        {
+            var cut = FillUpToPersonalInformation();
+
+            cut.FindAll("button").First(x => x.TextContent.Contains("Add more vehicle")).Click();
+            cut.FindAll("button").Last(x => x.TextContent.Trim() == "Next").Click();
+
+            Assert.Contains("The Make field is required.", cut.Markup);
+            Assert.Contains("The Year field is required.", cut.Markup);
+            Assert.Single(cut.FindAll("input#Make"));
+            Assert.Empty(cut.FindAll("input#FirstName"));
+        }
+
+        [Fact]
+        public void A_refused_booking_shows_its_message()
+        {
+            Answer("POST /api/Booking", null, HttpStatusCode.BadRequest);
+            JSInterop.Setup<int>("getCountAggreedPolicy").SetResult(1);
+            var cut = FillUpToPersonalInformation();
+            foreach (var (id, text) in new[] { ("Make", "Mazda"), ("Model", "3"), ("Color", "Red"), ("Year", "2020") })
+            {
+                cut.Find($"input#{id}").Change(text);
+            }
+            cut.Find("select#Condition").Change("Good");
+            cut.FindAll("button").Last(x => x.TextContent.Trim() == "Next").Click();
+            foreach (var (id, text) in new[] { ("FirstName", "Ann"), ("LastName", "Lee"), ("Email", "ann@example.com"), ("MobileNumber", "0400000000"),
+                ("Address", "1 George St"), ("City", "Sydney"), ("State", "NSW"), ("PostalCode", "2000"), ("Country", "Australia") })
+            {
+                cut.Find($"input#{id}").Change(text);
+            }
+            cut.InvokeAsync(() => cut.Instance.JsValidateAndEnableSubmitBookingButton());
+            cut.FindAll("button").First(x => x.TextContent.Contains("Book Appointment")).Click();
+
+            cut.WaitForAssertion(() => Assert.Contains("Error saving booking", cut.Markup));
+            Assert.Contains(Requests, x => x.Route == "POST /api/Booking" && x.Body!.Contains("Mazda") && x.Body.Contains("\"total\":220"));
+        }
+    }
+}
