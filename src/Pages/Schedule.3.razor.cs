@@ -12,7 +12,6 @@ using System.Net.Http.Json;
 
 namespace SyneRel.Client.Pages
 {
-    [Route("/booking")]
     public partial class Schedule
     {
         private TokenDto token = new TokenDto();

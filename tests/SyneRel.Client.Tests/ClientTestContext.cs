@@ -1,10 +1,15 @@
+using System.IdentityModel.Tokens.Jwt;
 using System.Net;
 using System.Net.Http.Json;
+using System.Security.Claims;
 using System.Text.Json;
 using Bunit;
 using Microsoft.Extensions.Configuration;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using SyneRel.Client;
+using SyneRel.Model.Dtos;
 
 namespace SyneRel.Client.Tests
 {
@@ -20,6 +25,9 @@ namespace SyneRel.Client.Tests
         protected ClientTestContext()
         {
             JSInterop.Mode = JSRuntimeMode.Loose;
+            // bunit's placeholders give way to the program's own authorization.
+            Services.RemoveAll<IAuthorizationService>();
+            Services.RemoveAll<IAuthorizationPolicyProvider>();
             Services.AddClientServices();
             Services.AddSingleton<IConfiguration>(new ConfigurationBuilder().Build());
             Services.AddScoped(_ => new HttpClient(new Handler(this)) { BaseAddress = new Uri("http://localhost/") });
@@ -30,6 +38,13 @@ namespace SyneRel.Client.Tests
 
         protected void Store(string key, object value) =>
             JSInterop.Setup<string>("localStorage.getItem", key).SetResult(JsonSerializer.Serialize(value));
+
+        /// <summary>An "auth" token pair as the API issues it, for a user of the given access type.</summary>
+        protected void SignIn(string accessType, DateTime expires)
+        {
+            var claims = new[] { new Claim("name", "Site Admin"), new Claim("id", Guid.NewGuid().ToString()), new Claim("accessType", accessType) };
+            Store("auth", new TokenDto { AccessToken = new JwtSecurityTokenHandler().WriteToken(new JwtSecurityToken(claims: claims, expires: expires)), RefreshToken = "refresh" });
+        }
 
         private class Handler(ClientTestContext test) : HttpMessageHandler
         {
