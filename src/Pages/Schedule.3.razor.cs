@@ -95,6 +95,8 @@ namespace SyneRel.Client.Pages
         private string expiry = "";
         private string cvc = "";
 
+        private DotNetObjectReference<Schedule>? dotNetRef;
+
         private decimal minimumDeposit => Math.Round(bookingRequest.Total * depositSetting.RequiredDepositPercentage / 100, 2);
 
         protected override async Task OnInitializedAsync()
@@ -133,6 +135,16 @@ namespace SyneRel.Client.Pages
 
             vehicleEditContexs.Add(new EditContext(new VehicleDetailDto()));
             isLoading = false;
+        }
+
+        /// <summary>
+        /// The address search is attached to the Find Address box whenever the step that holds it
+        /// is shown.
+        /// </summary>
+        protected override async Task OnAfterRenderAsync(bool firstRender)
+        {
+            dotNetRef ??= DotNetObjectReference.Create(this);
+            await js.InvokeVoidAsync("initAddressSearch", dotNetRef);
         }
 
         /// <summary>

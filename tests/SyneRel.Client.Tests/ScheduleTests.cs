@@ -88,18 +88,54 @@ namespace SyneRel.Client.Tests
             Assert.Empty(cut.FindAll("input#FirstName"));
         }
 
-        [Fact]
-        public void A_refused_booking_shows_its_message()
+        private IRenderedComponent<Schedule> FillVehicle(IRenderedComponent<Schedule> cut)
         {
-            Answer("POST /api/Booking", null, HttpStatusCode.BadRequest);
-            JSInterop.Setup<int>("getCountAggreedPolicy").SetResult(1);
-            var cut = FillUpToPersonalInformation();
             foreach (var (id, text) in new[] { ("Make", "Mazda"), ("Model", "3"), ("Color", "Red"), ("Year", "2020") })
             {
                 cut.Find($"input#{id}").Change(text);
             }
             cut.Find("select#Condition").Change("Good");
             cut.FindAll("button").Last(x => x.TextContent.Trim() == "Next").Click();
+            return cut;
+        }
+
+        [Fact]
+        public void Submit_stays_disabled_until_every_policy_is_ticked()
+        {
+            Answer("GET /api/Policy", new List<PolicyDto> { new() { Id = 1, Title = "Cancellation" }, new() { Id = 2, Title = "Privacy" } });
+            var count = JSInterop.Setup<int>("getCountAggreedPolicy");
+            var cut = FillVehicle(FillUpToPersonalInformation());
+            bool disabled() => cut.FindAll("button").First(x => x.TextContent.Contains("Book Appointment")).HasAttribute("disabled");
+
+            count.SetResult(1);
+            cut.FindAll("input.chk-policy")[0].Change(true);
+            JSInterop.VerifyInvoke("ValidateAndEnableSubmitBookingButton");
+            cut.InvokeAsync(() => cut.Instance.JsValidateAndEnableSubmitBookingButton());
+            Assert.True(disabled());
+
+            count.SetResult(2);
+            cut.InvokeAsync(() => cut.Instance.JsValidateAndEnableSubmitBookingButton());
+            Assert.False(disabled());
+        }
+
+        [Fact]
+        public void A_picked_address_fills_the_five_fields()
+        {
+            var cut = FillVehicle(FillUpToPersonalInformation());
+
+            Assert.IsType<Microsoft.JSInterop.DotNetObjectReference<Schedule>>(JSInterop.Invocations["initAddressSearch"].Last().Arguments[0]);
+            cut.InvokeAsync(() => cut.Instance.selectAddress("12 George St", "Sydney", "NSW", "2000", "Australia"));
+
+            Assert.Equal(new[] { "12 George St", "Sydney", "NSW", "2000", "Australia" },
+                new[] { "Address", "City", "State", "PostalCode", "Country" }.Select(id => cut.Find($"input#{id}").GetAttribute("value")));
+        }
+
+        [Fact]
+        public void A_refused_booking_shows_its_message()
+        {
+            Answer("POST /api/Booking", null, HttpStatusCode.BadRequest);
+            JSInterop.Setup<int>("getCountAggreedPolicy").SetResult(1);
+            var cut = FillVehicle(FillUpToPersonalInformation());
             foreach (var (id, text) in new[] { ("FirstName", "Ann"), ("LastName", "Lee"), ("Email", "ann@example.com"), ("MobileNumber", "0400000000"),
                 ("Address", "1 George St"), ("City", "Sydney"), ("State", "NSW"), ("PostalCode", "2000"), ("Country", "Australia") })
             {

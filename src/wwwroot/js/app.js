@@ -22,3 +22,35 @@ function initRTEtoolbar() {
         }
     });
 }
+
+// The booking wizard's first step is the services page it came from.
+function backToPreviousPage() {
+    history.back();
+}
+
+// How many of the booking page's policy boxes are ticked.
+function getCountAggreedPolicy() {
+    return document.querySelectorAll('.chk-policy:checked').length;
+}
+
+// Lets the booking page check again, now that a policy box has changed, whether it may be submitted.
+function ValidateAndEnableSubmitBookingButton(dotNetRef) {
+    return dotNetRef.invokeMethodAsync('JsValidateAndEnableSubmitBookingButton');
+}
+
+// Attaches the places library's address autocomplete to the booking form's Find Address box, once
+// a box; a picked place fills the address fields through the page's selectAddress.
+function initAddressSearch(dotNetRef) {
+    const input = document.getElementById('BookingSearchAddress');
+    if (!input || input.dataset.addressSearch) {
+        return;
+    }
+    input.dataset.addressSearch = 'on';
+    const autocomplete = new google.maps.places.Autocomplete(input, { types: ['address'] });
+    autocomplete.addListener('place_changed', () => {
+        const components = autocomplete.getPlace().address_components;
+        const part = type => (components.find(x => x.types.includes(type)) || { long_name: '' }).long_name;
+        const street = (part('street_number') + ' ' + part('route')).trim();
+        dotNetRef.invokeMethodAsync('selectAddress', street, part('locality'), part('administrative_area_level_1'), part('postal_code'), part('country'));
+    });
+}
