@@ -76,7 +76,7 @@ namespace SyneRel.Client.Pages.Admin
                 // is not caught in this handler, so image1 then keeps its previous value.
                 using (var stream = resizedFile.OpenReadStream(maxAllowedSize: 512000))
                 {
-                    await stream.ReadAsync(buf);
+                    await stream.ReadExactlyAsync(buf);
                 }
 
                 image1 = new ImageFileDto
@@ -101,7 +101,7 @@ namespace SyneRel.Client.Pages.Admin
 
                 using (var stream = resizedFile.OpenReadStream(maxAllowedSize: 512000))
                 {
-                    await stream.ReadAsync(buf);
+                    await stream.ReadExactlyAsync(buf);
                 }
 
                 image2 = new ImageFileDto

@@ -54,3 +54,8 @@ function initAddressSearch(dotNetRef) {
         dotNetRef.invokeMethodAsync('selectAddress', street, part('locality'), part('administrative_area_level_1'), part('postal_code'), part('country'));
     });
 }
+
+// Closes the Add Service Package modal once the package is saved.
+function closeAddPackageModal() {
+    closeModal('modal-add');
+}
