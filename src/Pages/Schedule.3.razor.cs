@@ -114,16 +114,8 @@ namespace SyneRel.Client.Pages
                 if (id.HasValue)
                 {
                     customerAccount = await _customerAccountService.FindCustomerAccountById(id.Value) ?? new CustomerAccountDto();
-                    var info = bookingRequest.PersonalInformation;
-                    info.FirstName = customerAccount.FirstName;
-                    info.LastName = customerAccount.LastName;
-                    info.Email = customerAccount.Email;
-                    info.MobileNumber = customerAccount.MobileNumber;
-                    info.Address = customerAccount.Address;
-                    info.City = customerAccount.City;
-                    info.State = customerAccount.State;
-                    info.PostalCode = customerAccount.PostalCode;
-                    info.Country = customerAccount.Country;
+                    // The account is personal information itself: the form starts from it.
+                    bookingRequest.PersonalInformation = customerAccount;
                 }
             }
 
