@@ -11,10 +11,11 @@ namespace SyneRel.Client.Tests
     public class AdminTests : ClientTestContext
     {
         private string Uri => Services.GetRequiredService<NavigationManager>().Uri;
+        private readonly Guid adminId;
 
         public AdminTests()
         {
-            SignIn("admin", DateTime.UtcNow.AddHours(1));
+            adminId = SignIn("admin", DateTime.UtcNow.AddHours(1));
             Answer("GET /api/ServicePackage/1", new ServicePackageDto { Id = 1, Name = "Detailing" });
             Answer("GET /api/PackageType/list/1", new List<PackageTypeDto> { new() { Id = 2, Name = "Sedan" } });
             Answer("GET /api/Service/services-without-package/1", new List<ServiceDto>
@@ -103,6 +104,61 @@ namespace SyneRel.Client.Tests
             Render<ServicePackages>();
 
             Assert.Equal("http://localhost/", Uri);
+        }
+        [Fact]
+        public void Adding_a_policy_sends_it_and_loads_the_list_again()
+        {
+            Answer("GET /api/Policy", new List<PolicyDto> { new() { Id = 1, Title = "Cancellation Policy" } });
+            Answer("POST /api/Policy", new PolicyDto { Id = 2, Title = "Refunds" });
+            var page = Render<Policies>();
+
+            page.WaitForAssertion(() => Assert.Contains("Cancellation Policy", page.Find("li").TextContent));
+            page.FindAll("button").First(x => x.TextContent == "Add Policy").Click();
+            page.Find("#PolicyTitle").Change("Refunds");
+            page.Find("#modal-policy form").Submit();
+
+            page.WaitForAssertion(() => Assert.Equal(2, Requests.Count(x => x.Route == "GET /api/Policy")));
+            Assert.Contains(Requests, x => x.Route == "POST /api/Policy" && x.Body!.Contains("\"id\":0,\"title\":\"Refunds\""));
+        }
+
+        [Fact]
+        public void Changing_an_accounts_password_sends_the_id_and_the_new_password()
+        {
+            var id = Guid.NewGuid();
+            Answer("GET /api/CustomerAccount", new List<CustomerAccountDto> { new() { Id = id, FirstName = "Ann", LastName = "Lee", Email = "ann@example.com" } });
+            Answer("PUT /api/CustomerAccount/admin-change-password", new ChangePasswordResponseDto { Status = "success", StatusMessage = "Password was changed." });
+            var page = Render<CustomerSetting>();
+
+            page.WaitForAssertion(() => Assert.Contains("ann@example.com", page.Find("tbody").TextContent));
+            page.FindAll("button").First(x => x.TextContent == "Change Password").Click();
+            page.Find("#AdminNewPassword").Change("New1!");
+            page.Find("#AdminConfirmPassword").Change("New1!");
+            page.Find("form").Submit();
+
+            page.WaitForAssertion(() => Assert.Contains(Requests, x => x.Route == "PUT /api/CustomerAccount/admin-change-password" && x.Body == $"{{\"id\":\"{id}\",\"newPassword\":\"New1!\"}}"));
+        }
+
+        [Fact]
+        public void An_empty_policy_title_or_a_differing_password_confirmation_sends_nothing()
+        {
+            Answer($"GET /api/CustomerAccount/{adminId}", new CustomerAccountDto { Id = adminId, FirstName = "Site" });
+            Answer($"GET /api/Booking/history/{adminId}", new List<BookingHistoryDto>());
+            var policy = Render<PolicyModal>();
+            var admin = Render<AdminChangePasswordModal>();
+            var account = Render<Pages.MyAccount>();
+
+            policy.Find("form").Submit();
+            admin.Find("#AdminNewPassword").Change("New1!");
+            admin.Find("#AdminConfirmPassword").Change("New2!");
+            admin.Find("form").Submit();
+            account.WaitForElement("#NewPassword").Change("New1!");
+            account.Find("#ConfirmPassword").Change("New2!");
+            account.FindAll("form")[1].Submit();
+
+            Assert.Contains("Title is required.", policy.Find(".alert").TextContent);
+            Assert.Contains("Enter the new password and the same confirmation.", admin.Find(".alert").TextContent);
+            Assert.Contains("The new password and its confirmation differ.", account.Find(".alert").TextContent);
+            Assert.DoesNotContain(Requests, x => !x.Route.StartsWith("GET"));
         }
     }
 }

@@ -40,10 +40,12 @@ namespace SyneRel.Client.Tests
             JSInterop.Setup<string>("localStorage.getItem", key).SetResult(JsonSerializer.Serialize(value));
 
         /// <summary>An "auth" token pair as the API issues it, for a user of the given access type.</summary>
-        protected void SignIn(string accessType, DateTime expires)
+        protected Guid SignIn(string accessType, DateTime expires)
         {
-            var claims = new[] { new Claim("name", "Site Admin"), new Claim("id", Guid.NewGuid().ToString()), new Claim("accessType", accessType) };
+            var id = Guid.NewGuid();
+            var claims = new[] { new Claim("name", "Site Admin"), new Claim("id", id.ToString()), new Claim("accessType", accessType) };
             Store("auth", new TokenDto { AccessToken = new JwtSecurityTokenHandler().WriteToken(new JwtSecurityToken(claims: claims, expires: expires)), RefreshToken = "refresh" });
+            return id;
         }
 
         private class Handler(ClientTestContext test) : HttpMessageHandler
