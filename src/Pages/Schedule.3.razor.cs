@@ -97,7 +97,10 @@ namespace SyneRel.Client.Pages
 
         private DotNetObjectReference<Schedule>? dotNetRef;
 
-        private decimal minimumDeposit => Math.Round(bookingRequest.Total * depositSetting.RequiredDepositPercentage / 100, 2);
+        private decimal minimumDeposit => toCents(bookingRequest.Total * depositSetting.RequiredDepositPercentage / 100);
+
+        /// <summary>Rounded as the markup's ToString("N") rounds: a half cent up.</summary>
+        private static decimal toCents(decimal amount) => Math.Round(amount, 2, MidpointRounding.AwayFromZero);
 
         protected override async Task OnInitializedAsync()
         {
@@ -120,8 +123,8 @@ namespace SyneRel.Client.Pages
             }
 
             totalWorkHours = cartItems.Sum(x => x.Hours);
-            excludeGST = cartItems.Where(x => x.PlusGST).Sum(x => x.Price * GSTRate);
-            includeGST = cartItems.Where(x => !x.PlusGST).Sum(x => x.Price * GSTRate / (1 + GSTRate));
+            excludeGST = toCents(cartItems.Where(x => x.PlusGST).Sum(x => x.Price * GSTRate));
+            includeGST = toCents(cartItems.Where(x => !x.PlusGST).Sum(x => x.Price * GSTRate / (1 + GSTRate)));
             bookingRequest.Total = cartItems.Sum(x => x.Price) + excludeGST;
             bookingRequest.DepositAmount = minimumDeposit;
 

@@ -62,7 +62,7 @@ namespace SyneRel.Server
                 var account = store.Accounts.FirstOrDefault(x => x.RefreshToken != null && x.RefreshToken == model?.RefreshToken);
                 return account != null ? Results.Ok(tokens.Issue(account)) : Results.Unauthorized();
             });
-            api.MapPost("/Token/forgot-password", (ForgotPasswordRequestDto model, HttpRequest request) =>
+            api.MapPost("/Token/forgot-password", (ForgotPasswordRequestDto model) =>
             {
                 var account = byEmail(model.Email);
                 if (account == null)
@@ -71,8 +71,8 @@ namespace SyneRel.Server
                 }
                 var forgot = new ForgotPasswordReqDto { Id = Guid.NewGuid(), Email = account.Info.Email, ExpiryDate = DateTime.UtcNow.AddMinutes(configuration.GetValue<int>("ForgotPasswordMinutes")) };
                 store.ForgotPasswordRequests.Add(forgot);
-                // In place of an email.
-                Console.WriteLine($"Password reset link for {forgot.Email}: {request.Scheme}://{request.Host}/reset-password/{forgot.Id}");
+                // In place of an email: the id that ValidateForgotPasswordRequest and ResetPassword take.
+                Console.WriteLine($"Password reset request for {forgot.Email}: {forgot.Id}");
                 return Results.Ok(new GenericResponseDto { Status = "success", StatusMessage = "A password reset link was sent to your email." });
             });
             ForgotPasswordReqDto? validRequest(Guid id) => store.ForgotPasswordRequests.FirstOrDefault(x => x.Id == id && x.ExpiryDate > DateTime.UtcNow);

@@ -96,10 +96,27 @@ namespace SyneRel.Client.Tests
         }
 
         [Fact]
+        public void Editing_an_items_price_sends_it_and_reloads_the_list()
+        {
+            Answer("GET /api/ServiceItem/9", new ServiceItemDto { Id = 9, ServiceId = 5, Name = "Standard", Price = 60, WorkHours = 1 });
+            Answer("PUT /api/ServiceItem", new ServiceItemDto { Id = 9 });
+            var page = Render<PackageTypes>(p => p.Add(x => x.Id, 1));
+
+            page.WaitForElement("button.btn-rounded").Click();
+            page.WaitForAssertion(() => Assert.Equal("60", page.Find("#modal-service-item-edit-Price").GetAttribute("value")));
+            page.Find("#modal-service-item-edit-Price").Change("65");
+            page.Find("#modal-service-item-edit form").Submit();
+
+            page.WaitForAssertion(() => Assert.Equal(2, Requests.Count(x => x.Route == "GET /api/Service/services-without-package/1")));
+            Assert.Contains(Requests, x => x.Route == "PUT /api/ServiceItem" && x.Body!.Contains("\"id\":9,") && x.Body.Contains("\"serviceId\":5,\"name\":\"Standard\"") && x.Body.Contains("\"price\":65"));
+        }
+
+        [Fact]
         public void A_non_admin_is_sent_home()
         {
             SignIn("customer", DateTime.UtcNow.AddHours(1));
             Answer("GET /api/ServicePackage", new List<ServicePackageDto>());
+            Services.GetRequiredService<NavigationManager>().NavigateTo("/admin/service-packages");
 
             Render<ServicePackages>();
 

@@ -1,5 +1,8 @@
 using System.Net;
+using Blazored.Toast;
 using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
 using Radzen;
 using Radzen.Blazor;
 using SyneRel.Client.Pages;
@@ -35,17 +38,6 @@ namespace SyneRel.Client.Tests
             cut.InvokeAsync(() => picker.Instance.ValueChanged.InvokeAsync(Day));
             cut.InvokeAsync(() => picker.Instance.Change.InvokeAsync(Day));
             return cut;
-        }
-
-        [Fact]
-        public void Summary_adds_GST_to_plus_GST_prices_and_shows_the_GST_inside_the_others()
-        {
-            var cut = Render<Schedule>();
-
-            cut.WaitForAssertion(() => Assert.Contains("Exclude GST 10%: 10.00", cut.Markup));
-            Assert.Contains("Including GST 10%: 10.00", cut.Markup);
-            Assert.Contains("$220.00", cut.Markup);
-            Assert.Contains("2 Hr(s).", cut.Markup);
         }
 
         [Fact]
@@ -130,11 +122,8 @@ namespace SyneRel.Client.Tests
                 new[] { "Address", "City", "State", "PostalCode", "Country" }.Select(id => cut.Find($"input#{id}").GetAttribute("value")));
         }
 
-        [Fact]
-        public void A_refused_booking_shows_its_message()
+        private IRenderedComponent<Schedule> FillPersonalInformation()
         {
-            Answer("POST /api/Booking", null, HttpStatusCode.BadRequest);
-            JSInterop.Setup<int>("getCountAggreedPolicy").SetResult(1);
             var cut = FillVehicle(FillUpToPersonalInformation());
             foreach (var (id, text) in new[] { ("FirstName", "Ann"), ("LastName", "Lee"), ("Email", "ann@example.com"), ("MobileNumber", "0400000000"),
                 ("Address", "1 George St"), ("City", "Sydney"), ("State", "NSW"), ("PostalCode", "2000"), ("Country", "Australia") })
@@ -142,10 +131,59 @@ namespace SyneRel.Client.Tests
                 cut.Find($"input#{id}").Change(text);
             }
             cut.InvokeAsync(() => cut.Instance.JsValidateAndEnableSubmitBookingButton());
+            return cut;
+        }
+
+        [Fact]
+        public void Summary_and_deposit_are_in_cents_with_GST_added_to_plus_GST_prices_and_shown_inside_the_others()
+        {
+            Answer("GET /api/DepositSetting", new DepositSettingDto { IsRequiredDeposit = true, RequiredDepositPercentage = 15 });
+            Store("cart", new List<CartItemsDto>
+            {
+                new() { ServicePackage = "Detailing", ServiceName = "Wash", ServiceItemName = "Sedan", Price = 45.55m, Hours = 1, PlusGST = true },
+                new() { ServicePackage = "Detailing", ServiceName = "Polish", ServiceItemName = "Sedan", Price = 50.19m, Hours = 1 },
+            });
+            var cut = FillPersonalInformation();
+            cut.FindAll("button").Last(x => x.TextContent.Trim() == "Next").Click();
+
+            Assert.Contains("Exclude GST 10%: 4.56", cut.Markup);
+            Assert.Contains("Including GST 10%: 4.56", cut.Markup);
+            Assert.Contains("$9.12", cut.Markup);
+            Assert.Contains("$100.30", cut.Markup);
+            Assert.Contains("2 Hr(s).", cut.Markup);
+            // 15 % of $100.30 is $15.045: a half cent, rounded up as the field's minimum is.
+            Assert.Equal("$15.05", cut.Find("input.rz-numeric-input").GetAttribute("value"));
+        }
+
+        [Fact]
+        public void A_booking_that_goes_through_empties_the_cart_and_goes_home()
+        {
+            Answer("POST /api/Booking", new BookingDto { Id = Guid.NewGuid() });
+            JSInterop.Setup<int>("getCountAggreedPolicy").SetResult(1);
+            var navigation = Services.GetRequiredService<NavigationManager>();
+            navigation.NavigateTo("/booking");
+            var toasts = Render<BlazoredToasts>();
+            var cut = FillPersonalInformation();
+
+            cut.FindAll("button").First(x => x.TextContent.Contains("Book Appointment")).Click();
+
+            cut.WaitForAssertion(() => Assert.Equal("http://localhost/", navigation.Uri));
+            Assert.Contains("Booking submitted successful.", toasts.Markup);
+            Assert.Equal("cart", JSInterop.VerifyInvoke("localStorage.removeItem").Arguments.Single());
+            Assert.Contains(Requests, x => x.Route == "POST /api/Booking" && x.Body!.Contains("Mazda") && x.Body.Contains("\"total\":220"));
+        }
+
+        [Fact]
+        public void A_refused_booking_shows_its_message()
+        {
+            Answer("POST /api/Booking", null, HttpStatusCode.BadRequest);
+            JSInterop.Setup<int>("getCountAggreedPolicy").SetResult(1);
+            var cut = FillPersonalInformation();
+
             cut.FindAll("button").First(x => x.TextContent.Contains("Book Appointment")).Click();
 
             cut.WaitForAssertion(() => Assert.Contains("Error saving booking", cut.Markup));
-            Assert.Contains(Requests, x => x.Route == "POST /api/Booking" && x.Body!.Contains("Mazda") && x.Body.Contains("\"total\":220"));
+            Assert.Single(Requests, x => x.Route == "POST /api/Booking");
         }
     }
 }

@@ -1,6 +1,8 @@
 using System.Net;
 using System.Security.Claims;
+using Blazored.Toast;
 using Bunit;
+using Radzen.Blazor;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using SyneRel.Client.Shared;
@@ -72,6 +74,25 @@ namespace SyneRel.Client.Tests
             modal.Find("form").Submit();
 
             modal.WaitForAssertion(() => Assert.Contains(Requests, x => x.Route == "POST /api/DepositSetting" && x.Body!.Contains("\"requiredDepositPercentage\":35")));
+        }
+
+        [Fact]
+        public void The_email_message_saves_typed_text()
+        {
+            Answer("GET /api/EmailTemplate", new EmailTemplateDto { Body = "<p>Thanks</p>" });
+            Answer("PUT /api/EmailTemplate", true);
+            var toasts = Render<BlazoredToasts>();
+            var modal = Render<EmailTemplateModal>();
+            var editor = modal.FindComponent<RadzenHtmlEditor>();
+
+            modal.WaitForAssertion(() => Assert.Equal("<p>Thanks</p>", editor.Instance.Value));
+            // As the editor's script reports typing, then the editor loses the focus.
+            modal.InvokeAsync(() => editor.Instance.OnChange("<p>Thanks, see you soon</p>"));
+            modal.Find(".rz-html-editor-content").Blur();
+            modal.FindAll("button").First(x => x.TextContent.Trim() == "Save").Click();
+
+            modal.WaitForAssertion(() => Assert.Contains("Email message was successfully saved.", toasts.Markup));
+            Assert.Contains(Requests, x => x.Route == "PUT /api/EmailTemplate" && x.Body!.Contains("Thanks, see you soon"));
         }
     }
 }
