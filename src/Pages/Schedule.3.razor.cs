@@ -12,7 +12,7 @@ using System.Net.Http.Json;
 
 namespace SyneRel.Client.Pages
 {
-    public partial class Schedule
+    public partial class Schedule : IDisposable
     {
         private TokenDto token = new TokenDto();
         private List<CartItemsDto> cartItems = new List<CartItemsDto>();
@@ -141,6 +141,8 @@ namespace SyneRel.Client.Pages
             dotNetRef ??= DotNetObjectReference.Create(this);
             await js.InvokeVoidAsync("initAddressSearch", dotNetRef);
         }
+
+        public void Dispose() => dotNetRef?.Dispose();
 
         /// <summary>
         /// The start times of the day whose span of totalWorkHours ends by closing and overlaps no

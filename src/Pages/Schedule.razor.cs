@@ -200,9 +200,9 @@ namespace SyneRel.Client.Pages
 
         protected async Task CallJsValidation()
         {
-            // Passes a reference to this component so the script can call
+            // Passes the page's one reference to this component so the script can call
             // JsValidateAndEnableSubmitBookingButton back.
-            await js.InvokeVoidAsync("ValidateAndEnableSubmitBookingButton", DotNetObjectReference.Create(this));
+            await js.InvokeVoidAsync("ValidateAndEnableSubmitBookingButton", dotNetRef ??= DotNetObjectReference.Create(this));
         }
     }
 }

@@ -35,7 +35,7 @@ namespace SyneRel.Client.Tests
         }
 
         [Fact]
-        public async Task The_menu_shows_login_to_a_visitor_and_settings_once_an_admin_signs_in()
+        public async Task The_menu_shows_login_to_a_visitor_settings_once_an_admin_signs_in_and_login_again_after_logout()
         {
             var menu = Render<NavMenu>();
             Assert.Contains("Login", menu.Markup);
@@ -46,7 +46,14 @@ namespace SyneRel.Client.Tests
 
             menu.WaitForAssertion(() => Assert.Contains("Settings", menu.Markup));
             Assert.Contains("Site Admin", menu.Markup);
-            Assert.Contains("Logout", menu.Markup);
+
+            // Logout removes "auth", so the storage answers nothing from then on.
+            JSInterop.Setup<string>("localStorage.getItem", "auth").SetResult(null!);
+            menu.FindAll("a").Single(x => x.TextContent == "Logout").Click();
+
+            menu.WaitForAssertion(() => Assert.Contains("Login", menu.Markup));
+            Assert.DoesNotContain("Settings", menu.Markup);
+            Assert.Contains(JSInterop.Invocations, x => x.Identifier == "localStorage.removeItem");
         }
 
         [Fact]
