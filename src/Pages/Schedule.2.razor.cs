@@ -1,6 +1,0 @@
-namespace SyneRel.Client.Pages
-{
-    public partial class Schedule
-    {
-    }
-}
